@@ -355,13 +355,13 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 	private void CheckDistanceOfEyes()
 	{
 		// First branch handles a new eye distance; the second re-applies it when the focus
-		// object's x drifted from the current distance.
+		// object's x differs from where the mode puts it: the eye distance in 3D, 0 in 2D.
 		if (!GARLARIA_Math.IsEqual_Float(m_F_DistanceOfEyes, m_GlassesFree3DData.DistanceOfEyes))
 		{
 			m_GlassesFree3DData.DistanceOfEyes = m_F_DistanceOfEyes;
 			UpdateDistanceOfEyes();
 		}
-		else if (m_FocusGO != null && !GARLARIA_Math.IsEqual_Float(m_F_DistanceOfEyes, m_FocusGO.transform.localPosition.x))
+		else if (m_FocusGO != null && !GARLARIA_Math.IsEqual_Float(m_B_3DMode ? m_F_DistanceOfEyes : 0f, m_FocusGO.transform.localPosition.x))
 		{
 			UpdateDistanceOfEyes();
 		}

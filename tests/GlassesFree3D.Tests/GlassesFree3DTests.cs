@@ -40,6 +40,15 @@ public class GlassesFree3DTests : IDisposable
 		return mainCamera.transform.Find("GARLARIA_UICamera(Clone)").Find("Canvas").Find("GARLARIA_3DImage").GetComponent<Image>();
 	}
 
+	/// <summary>
+	/// World yaw in -180..180 degrees.
+	/// </summary>
+	private static float Yaw(Transform transform)
+	{
+		float yaw = transform.eulerAngles.y;
+		return yaw > 180f ? yaw - 360f : yaw;
+	}
+
 	[Fact]
 	public void AddCameraBuildsTheRigOnACameraAndNothingWithoutOne()
 	{
@@ -59,5 +68,30 @@ public class GlassesFree3DTests : IDisposable
 		Assert.Empty(noCamera.transform);
 		Assert.Equal(Vector3.zero, noCamera.transform.position);
 		Assert.False(PlayerPrefs.HasKey(GARLARIA_PlayerPrefsKeys.DistanceOfEyes));
+	}
+
+	[Fact]
+	public void Close3DModeUndoesTheShiftAndTurnAndOpen3DModeRedoesThem()
+	{
+		GameObject mainCamera = MainCamera();
+		Transform left = mainCamera.transform;
+		GARLARIA_GlassesFree3D.SetQuality(0.5f);
+		StandInPlayer.Frame();
+
+		GARLARIA_GlassesFree3D.Close3DMode();
+		StandInPlayer.Frame();
+		Assert.False(GARLARIA_GlassesFree3D.Is3DMode());
+		Assert.False(RightCamera(mainCamera).gameObject.activeSelf);
+		Assert.False(Image3D(mainCamera).gameObject.activeSelf);
+		Assert.Null(mainCamera.GetComponent<Camera>().targetTexture);
+		Assert.Equal(0f, left.position.x, 4);
+		Assert.Equal(0f, Yaw(left), 3);
+
+		GARLARIA_GlassesFree3D.Open3DMode();
+		StandInPlayer.Frame();
+		Assert.Equal(-GARLARIA_DefaultValue.DefaultDistanceOfEyes, left.position.x, 4);
+		Assert.True(Yaw(left) > 0.001f);
+		Assert.True(RightCamera(mainCamera).gameObject.activeSelf);
+		Assert.True(Image3D(mainCamera).gameObject.activeSelf);
 	}
 }
