@@ -9,7 +9,7 @@ using UnityEngine.UI;
 GameObject mainCamera = new GameObject("Main Camera");
 mainCamera.AddComponent<Camera>();
 GARLARIA_GlassesFree3D glassesFree3D = mainCamera.AddComponent<GARLARIA_GlassesFree3D>();
-Console.WriteLine($"Started with: 3D mode {GARLARIA_GlassesFree3D.Is3DMode()}, eye distance {GARLARIA_GlassesFree3D.GetDistanceOfEyes()}, focus distance {GARLARIA_GlassesFree3D.GetDistanceOfFocus()}, quality {GARLARIA_GlassesFree3D.GetQuality()}");
+Console.WriteLine("Started with: " + Settings());
 
 glassesFree3D.AddCamera();
 if (args.Length > 0)
@@ -41,12 +41,17 @@ Camera left = mainCamera.GetComponent<Camera>();
 Camera right = mainCamera.transform.Find("GARLARIA_RightCamera").GetComponent<Camera>();
 Transform focus = mainCamera.transform.Find("GARLARIA_Focus");
 Image image = mainCamera.transform.Find("GARLARIA_UICamera(Clone)").Find("Canvas").Find("GARLARIA_3DImage").GetComponent<Image>();
-Console.WriteLine($"Now: 3D mode {GARLARIA_GlassesFree3D.Is3DMode()}, eye distance {GARLARIA_GlassesFree3D.GetDistanceOfEyes()}, focus distance {GARLARIA_GlassesFree3D.GetDistanceOfFocus()}, quality {GARLARIA_GlassesFree3D.GetQuality()}");
+Console.WriteLine("Now: " + Settings());
 Console.WriteLine($"Left camera:  x {left.transform.position.x:F4}, yaw {Yaw(left.transform):F4}, draws to {Target(left)}");
 Console.WriteLine($"Right camera: x {right.transform.position.x:F4}, yaw {Yaw(right.transform):F4}, draws to {Target(right)}, active {right.gameObject.activeSelf}");
 Console.WriteLine($"Focus:        ({focus.position.x:F4}, {focus.position.y:F4}, {focus.position.z:F4})");
 Console.WriteLine($"3D image:     shader {image.material.shader.name}, active {image.gameObject.activeSelf}");
 StandInPlayer.Quit();
+
+static string Settings()
+{
+	return $"3D mode {GARLARIA_GlassesFree3D.Is3DMode()}, eye distance {GARLARIA_GlassesFree3D.GetDistanceOfEyes()}, focus distance {GARLARIA_GlassesFree3D.GetDistanceOfFocus()}, quality {GARLARIA_GlassesFree3D.GetQuality()}";
+}
 
 static float Yaw(Transform transform)
 {
