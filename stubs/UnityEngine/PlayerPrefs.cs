@@ -58,7 +58,7 @@ namespace UnityEngine
 			{
 				foreach (string[] fields in File.ReadAllLines(s_File).Select(line => line.Split('\t')))
 				{
-					values[fields[0]] = fields[1] == "int" ? int.Parse(fields[2], CultureInfo.InvariantCulture) : float.Parse(fields[2], CultureInfo.InvariantCulture);
+					values[fields[0]] = fields[1] == "int" ? (object)int.Parse(fields[2], CultureInfo.InvariantCulture) : float.Parse(fields[2], CultureInfo.InvariantCulture);
 				}
 			}
 			return values;
