@@ -595,6 +595,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 				if (m_LeftEyesRenderTexture != null)
 				{
 					m_LeftEyesRenderTexture.Release();
+					Destroy(m_LeftEyesRenderTexture);
 					m_LeftEyesRenderTexture = null;
 				}
 
@@ -631,6 +632,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 				if (m_RightEyesRenderTexture != null)
 				{
 					m_RightEyesRenderTexture.Release();
+					Destroy(m_RightEyesRenderTexture);
 				}
 
 				m_RightEyesRenderTexture = new RenderTexture((int)(Screen.width * m_F_Quality), (int)(Screen.height * m_F_Quality), 24);
@@ -652,6 +654,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 				if (m_LeftEyesRenderTexture != null)
 				{
 					m_LeftEyesRenderTexture.Release();
+					Destroy(m_LeftEyesRenderTexture);
 				}
 
 				m_LeftEyesRenderTexture = new RenderTexture((int)(Screen.width * m_F_Quality), (int)(Screen.height * m_F_Quality), 24);
@@ -670,6 +673,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 				if (m_RightEyesRenderTexture != null)
 				{
 					m_RightEyesRenderTexture.Release();
+					Destroy(m_RightEyesRenderTexture);
 				}
 
 				m_RightEyesRenderTexture = new RenderTexture((int)(Screen.width * m_F_Quality), (int)(Screen.height * m_F_Quality), 24);
