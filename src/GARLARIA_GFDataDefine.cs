@@ -16,7 +16,7 @@ public class GARLARIA_PlayerPrefsValue
 {
 	public const int Mode2D = 0;
 	public const int Mode3D = 1;
-	public const float Quality_Mix = 0.1f;
+	public const float Quality_Min = 0.1f;
 	public const float Quality_Max = 1f;
 }
 

@@ -74,7 +74,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 
 		// Order matters: position changes in CheckDistanceOfEyes and CheckDistanceOfFocus raise
 		// m_bLookEnabled, and LookAtFocus must run after both in the same frame.
-		SimpleSynchroniCameras();
+		SimpleSynchronizeCameras();
 		CheckMode();
 		CheckDistanceOfEyes();
 		CheckDistanceOfFocus();
@@ -168,7 +168,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 	/// <summary>
 	/// 简单的同步左右眼相机的参数属性，除了已经控制了的eulerAngles和position,右眼相机会同步左眼相机的参数属性
 	/// </summary>
-	private void SimpleSynchroniCameras()
+	private void SimpleSynchronizeCameras()
 	{
 		if (m_LeftCamera != null && m_RightCamera != null)
 		{
@@ -422,9 +422,9 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 					{
 						AddLocalPositionX(m_LeftCamera.transform, -offsetX);
 					}
-					foreach (Transform transL in m_LeftCamera.transform)
+					foreach (Transform trans in m_LeftCamera.transform)
 					{
-						AddLocalPositionX(transL, offsetX);
+						AddLocalPositionX(trans, offsetX);
 					}
 					AddLocalPositionX(m_RightCamera.transform, offsetX);
 					m_bLookEnabled = true;
@@ -480,24 +480,24 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 			{
 				if (!GARLARIA_Math.IsEqual_Float(focusEulerAnglesY, 0))
 				{
-					AddlocalEulerAnglesY(m_LeftCamera.transform, focusEulerAnglesY);
+					AddLocalEulerAnglesY(m_LeftCamera.transform, focusEulerAnglesY);
 					foreach (Transform trans in m_LeftCamera.transform)
 					{
-						AddlocalEulerAnglesY(trans, -focusEulerAnglesY);
+						AddLocalEulerAnglesY(trans, -focusEulerAnglesY);
 					}
-					AddlocalEulerAnglesY(m_RightCamera.transform, -focusEulerAnglesY);
+					AddLocalEulerAnglesY(m_RightCamera.transform, -focusEulerAnglesY);
 				}
 			}
 			else
 			{
 				if (!GARLARIA_Math.IsEqual_Float(focusEulerAnglesY, 0))
 				{
-					AddlocalEulerAnglesY(m_LeftCamera.transform, focusEulerAnglesY);
+					AddLocalEulerAnglesY(m_LeftCamera.transform, focusEulerAnglesY);
 					foreach (Transform trans in m_LeftCamera.transform)
 					{
-						AddlocalEulerAnglesY(trans, -focusEulerAnglesY);
+						AddLocalEulerAnglesY(trans, -focusEulerAnglesY);
 					}
-					AddlocalEulerAnglesY(m_RightCamera.transform, -focusEulerAnglesY);
+					AddLocalEulerAnglesY(m_RightCamera.transform, -focusEulerAnglesY);
 				}
 				// A temporary object under the left camera's parent gives LookAt a target that
 				// does not move when the left camera, the focus object's parent, turns.
@@ -505,25 +505,25 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 				goTempForFocus.transform.SetParent(m_LeftCamera.transform.parent);
 				goTempForFocus.transform.position = m_FocusGO.transform.position;
 				goTempForFocus.transform.eulerAngles = m_FocusGO.transform.eulerAngles;
-				Vector3 eulerAnglesTring = m_LeftCamera.transform.localEulerAngles;
+				Vector3 eulerAnglesBefore = m_LeftCamera.transform.localEulerAngles;
 				m_LeftCamera.transform.LookAt(goTempForFocus.transform);
-				Vector3 eulerAnglesTred = m_LeftCamera.transform.localEulerAngles;
+				Vector3 eulerAnglesAfter = m_LeftCamera.transform.localEulerAngles;
 				// Only yaw is kept from LookAt; the previous pitch and roll are restored.
-				eulerAnglesTred.x = eulerAnglesTring.x;
-				eulerAnglesTred.z = eulerAnglesTring.z;
-				m_LeftCamera.transform.localEulerAngles = eulerAnglesTred;
-				float offsetAnglesY = eulerAnglesTred.y - eulerAnglesTring.y;
+				eulerAnglesAfter.x = eulerAnglesBefore.x;
+				eulerAnglesAfter.z = eulerAnglesBefore.z;
+				m_LeftCamera.transform.localEulerAngles = eulerAnglesAfter;
+				float offsetAnglesY = eulerAnglesAfter.y - eulerAnglesBefore.y;
 				foreach (Transform trans in m_LeftCamera.transform)
 				{
-					AddlocalEulerAnglesY(trans, -offsetAnglesY);
+					AddLocalEulerAnglesY(trans, -offsetAnglesY);
 				}
-				AddlocalEulerAnglesY(m_RightCamera.transform, -offsetAnglesY);
+				AddLocalEulerAnglesY(m_RightCamera.transform, -offsetAnglesY);
 				Destroy(goTempForFocus);
 			}
 		}
 	}
 
-	private void AddlocalEulerAnglesY(Transform destination, float value)
+	private void AddLocalEulerAnglesY(Transform destination, float value)
 	{
 		if (destination != null && !GARLARIA_Math.IsEqual_Float(value, 0))
 		{

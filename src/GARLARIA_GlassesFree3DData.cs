@@ -76,9 +76,9 @@ public class GARLARIA_GlassesFree3DData
 		{
 			// Quality is clamped to 0.1..1 before comparing, so out-of-range input is saved as the
 			// nearest bound.
-			if (value < GARLARIA_PlayerPrefsValue.Quality_Mix)
+			if (value < GARLARIA_PlayerPrefsValue.Quality_Min)
 			{
-				value = GARLARIA_PlayerPrefsValue.Quality_Mix;
+				value = GARLARIA_PlayerPrefsValue.Quality_Min;
 			}
 			else if (value > GARLARIA_PlayerPrefsValue.Quality_Max)
 			{
