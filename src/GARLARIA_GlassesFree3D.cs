@@ -30,10 +30,10 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 	private bool m_B_3DMode = true;
 	[SerializeField, Range(0f, 1f)]
 	private float m_F_DistanceOfEyes = 0.08f;
-	private float m_fMainCameraPosX = -10000f;
+	private float m_fMainCameraPosX = m_fDefaultMainCameraPosX;
 	[SerializeField]
 	private float m_F_DistanceOfFocus = 100f;
-	[SerializeField, Range(0.1f, 1f)]
+	[SerializeField, Range(GARLARIA_PlayerPrefsValue.Quality_Min, GARLARIA_PlayerPrefsValue.Quality_Max)]
 	private float m_F_Quality = 1f;
 
     private Shader m_ShaderTextureMixed0;
@@ -298,15 +298,15 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 	{
 		if (m_GlassesFree3D != null)
 		{
-			if (quality < 0.1f)
+			if (quality < GARLARIA_PlayerPrefsValue.Quality_Min)
 			{
 				Debug.LogError("Set3DQuality: Quality values are illegal!! Values range from 0.1 to 1!");
-				quality = 0.1f;
+				quality = GARLARIA_PlayerPrefsValue.Quality_Min;
 			}
-			else if (quality > 1)
+			else if (quality > GARLARIA_PlayerPrefsValue.Quality_Max)
 			{
 				Debug.LogError("Set3DQuality: Quality values are illegal!! Values range from 0.1 to 1!");
-				quality = 1f;
+				quality = GARLARIA_PlayerPrefsValue.Quality_Max;
 			}
 			m_GlassesFree3D.m_F_Quality = quality;
 		}
@@ -538,15 +538,15 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 	/// </summary>
 	private void CheckQuality()
 	{
-		if (m_F_Quality < 0.1f)
+		if (m_F_Quality < GARLARIA_PlayerPrefsValue.Quality_Min)
 		{
 			Debug.LogError("CheckQuality: Quality value is illegal!! Value range from 0.1 to 1!");
-			m_F_Quality = 0.1f;
+			m_F_Quality = GARLARIA_PlayerPrefsValue.Quality_Min;
 		}
-		else if (m_F_Quality > 1f)
+		else if (m_F_Quality > GARLARIA_PlayerPrefsValue.Quality_Max)
 		{
 			Debug.LogError("CheckQuality: Quality value is illegal!! Value range from 0.1 to 1!");
-			m_F_Quality = 1f;
+			m_F_Quality = GARLARIA_PlayerPrefsValue.Quality_Max;
 		}
 		m_GlassesFree3DData.Quality = m_F_Quality;
 	}
@@ -635,7 +635,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 					Destroy(m_RightEyesRenderTexture);
 				}
 
-				m_RightEyesRenderTexture = new RenderTexture((int)(Screen.width * m_F_Quality), (int)(Screen.height * m_F_Quality), 24);
+				m_RightEyesRenderTexture = new RenderTexture(renderTextureWidth, renderTextureHeight, 24);
 				if (m_RightCamera != null)
 				{
 					m_RightCamera.targetTexture = m_RightEyesRenderTexture;
@@ -657,7 +657,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 					Destroy(m_LeftEyesRenderTexture);
 				}
 
-				m_LeftEyesRenderTexture = new RenderTexture((int)(Screen.width * m_F_Quality), (int)(Screen.height * m_F_Quality), 24);
+				m_LeftEyesRenderTexture = new RenderTexture(renderTextureWidth, renderTextureHeight, 24);
 				if (m_LeftCamera != null)
 				{
 					m_LeftCamera.targetTexture = m_LeftEyesRenderTexture;
@@ -676,7 +676,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 					Destroy(m_RightEyesRenderTexture);
 				}
 
-				m_RightEyesRenderTexture = new RenderTexture((int)(Screen.width * m_F_Quality), (int)(Screen.height * m_F_Quality), 24);
+				m_RightEyesRenderTexture = new RenderTexture(renderTextureWidth, renderTextureHeight, 24);
 				if (m_RightCamera != null)
 				{
 					m_RightCamera.targetTexture = m_RightEyesRenderTexture;
