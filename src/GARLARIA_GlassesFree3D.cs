@@ -370,7 +370,7 @@ public class GARLARIA_GlassesFree3D : MonoBehaviour
 	/// <summary>
 	/// Shifts the left camera by the eye distance and moves its children the opposite way, so the
 	/// focus stays centred between the eyes. With distance 0.08 and focus x 0: left camera x -0.08,
-	/// focus and right camera local x +0.08, right camera world x unchanged.
+	/// focus local x +0.08 (world x unchanged), right camera local x +0.16 (world x +0.08).
 	/// </summary>
 	private void UpdateDistanceOfEyes()
 	{
